@@ -1,0 +1,12 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    using Com.Google.Android.Gms.Common.Api;
+
+    public interface Stats
+    {
+        /// <summary>
+        /// Returns a PendingResult, so the stats arrive later instead of right away.
+        /// </summary>
+        PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+    }
+}

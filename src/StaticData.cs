@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class StaticData
+{
+    public static int SelectedMenuIndexKey = 0;
+}
