@@ -1,4 +1,3 @@
-using Stores;
 using UnityEngine;
 
 //Contain key data or variable.

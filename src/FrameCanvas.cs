@@ -1,5 +1,4 @@
 using AvoEx;
-using Listeners;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

@@ -26,7 +26,7 @@ public class NicknamePopUp : MonoBehaviour
     {
         // The flag is cleared before saving so that the saved data records the nickname as set.
         DataManager.instance.IsFirstTimePlay = false;
-        StartCoroutine(OptionManager.SaveCoroutine(needNoSave: false));
+        StartCoroutine(OptionManager.SaveCoroutine(onMsg: false));
 
         if (Application.systemLanguage.Equals(SystemLanguage.Japanese))
         {

@@ -8,7 +8,7 @@ using UnityEngine.Networking;
 
 public class SelreDexRest : MonoBehaviour
 {
-    private const string url = "https://pf.service.example";
+    private static string url { get { return NetworkingManager.PlatformUrl; } }
     private const int ivSize = 32;
     public const string serviceName = "zzangmaker";
     public const string ralvarenKey = "YOUR_SERVICE_KEY";
