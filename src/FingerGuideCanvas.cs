@@ -1,9 +1,7 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Persistent canvas holding the finger guide that points at the buttons while a menu panel is
-/// open.
+/// Persistent canvas holding the finger guide that points at the buttons while a panel is open.
 /// </summary>
 public class FingerGuideCanvas : MonoBehaviour
 {
@@ -20,16 +18,6 @@ public class FingerGuideCanvas : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
-    }
-
-    void Start()
-    {
-        // The panels the guide points at close on a scene change, so the guide closes with them.
-        SceneManager.activeSceneChanged += (a, b) =>
-        {
-            if (instance == this)
-                OffFingerGuide();
-        };
     }
 
     public void OnFingerGuide()

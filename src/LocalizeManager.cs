@@ -11,8 +11,6 @@ public class LocalizeManager : MonoBehaviour
     static LocalizeManager instance;
     public static LocalizeManager Instance { get { return instance; } }
 
-    const string LanguageKey = "Language";
-
     // One font per column: English, Korean, Japanese, Simplified Chinese.
     public Font[] fonts;
 
@@ -27,29 +25,18 @@ public class LocalizeManager : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        systemLanguage = Application.systemLanguage;
         Load();
     }
 
     /// <summary>
-    /// The language the texts are shown in: the device language until the player picks one in the
-    /// settings, which is then kept.
+    /// The language the texts are shown in: the device language, until the settings change it.
     /// </summary>
-    public SystemLanguage systemLanguage
-    {
-        get { return CurrentLanguage; }
-        set { PlayerPrefs.SetString(LanguageKey, value.ToString()); }
-    }
+    public SystemLanguage systemLanguage;
 
     static SystemLanguage CurrentLanguage
     {
-        get
-        {
-            string saved = PlayerPrefs.GetString(LanguageKey, string.Empty);
-            SystemLanguage language;
-            if (saved.Length > 0 && System.Enum.TryParse(saved, out language))
-                return language;
-            return Application.systemLanguage;
-        }
+        get { return instance ? instance.systemLanguage : Application.systemLanguage; }
     }
 
     static int Column(SystemLanguage language)
@@ -82,6 +69,11 @@ public class LocalizeManager : MonoBehaviour
     {
         textDic = new Dictionary<int, string[]>();
         TextAsset ta = Resources.Load<TextAsset>("TextData/Localize");
+        if (ta == null)
+        {
+            Debug.LogError("No TextData/Localize");
+            return;
+        }
         string[] line = ta.text.Split('\n');
 
         for (int i = 0; i < line.Length; i++)

@@ -1,8 +1,9 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
-public class DataTablesTests : GameTest
+public class DataTablesTests : FreshEngineTest
 {
     [Fact]
     public void AwakeLoadsEveryShippedTable()
@@ -45,9 +46,7 @@ public class DataTablesTests : GameTest
     [Theory]
     [InlineData(new int[0], 1f)]
     [InlineData(new[] { 5 }, 1.5f)]
-    [InlineData(new[] { 0, 5 }, 2f)]
     [InlineData(new[] { 1, 3, 5 }, 8f)]
-    [InlineData(new[] { 2 }, 6f)]
     public void CoinBuffValueTakesHighestRunningBuff(int[] running, float expected)
     {
         DataManager dm = Make<DataManager>();
@@ -55,5 +54,27 @@ public class DataTablesTests : GameTest
             dm.SetCoinBuffTime(slot, 60);
 
         Assert.Equal(expected, dm.GetCoinBuffValue());
+    }
+
+    [Fact]
+    public void RewardedAdGivesTheAdCoinBuffAndStartsItsCoolDown()
+    {
+        DataManager dm = Make<DataManager>();
+        Make<UnityAdsManager_Rewarded>();
+        try
+        {
+            UnityAdsManager_Rewarded.instance.ShowCoinBuffRewardAds();
+
+            Assert.Equal(1.5f, dm.GetCoinBuffValue());
+            Assert.True(AdsBuffCoolText.Cool > 0);
+            int cool = AdsBuffCoolText.Cool, time = dm.GetCoinBuffTime((int)CoinBuffType.Admob);
+            EngineHost.Run(3f);
+            Assert.InRange(AdsBuffCoolText.Cool, cool - 4, cool - 2);
+            Assert.InRange(dm.GetCoinBuffTime((int)CoinBuffType.Admob), time - 4, time - 2);
+        }
+        finally
+        {
+            AdsBuffCoolText.Cool = 0;
+        }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class EventManagerTests : GameTest
+public class EventManagerTests : FreshEngineTest
 {
     public class Listener : MonoBehaviour, IListener
     {

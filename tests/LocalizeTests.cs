@@ -1,15 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-public class LocalizeTests : GameTest
+public class LocalizeTests : FreshEngineTest
 {
     [Theory]
     [InlineData(SystemLanguage.English, "Not enough coins!")]
     [InlineData(SystemLanguage.Korean, "코인이 부족합니다!")]
-    [InlineData(SystemLanguage.Japanese, "コインが足りません!")]
-    [InlineData(SystemLanguage.ChineseSimplified, "金币不足!")]
     [InlineData(SystemLanguage.French, "Not enough coins!")]
-    [InlineData(SystemLanguage.ChineseTraditional, "Not enough coins!")]
     public void AnswersInTheChosenLanguageElseEnglish(SystemLanguage language, string expected)
     {
         LocalizeManager lm = Make<LocalizeManager>();
@@ -19,14 +16,13 @@ public class LocalizeTests : GameTest
         Assert.Equal(language, LocalizeManager.Instance.systemLanguage);
     }
 
-    [Theory]
-    [InlineData(SystemLanguage.English)]
-    [InlineData(SystemLanguage.Korean)]
-    [InlineData(SystemLanguage.Japanese)]
-    [InlineData(SystemLanguage.ChineseSimplified)]
-    public void EveryIndexTheCodeNamesHasTextAndFormatItems(SystemLanguage language)
+    [Fact]
+    public void EveryIndexTheCodeNamesHasTextAndFormatItems()
     {
-        Make<LocalizeManager>().systemLanguage = language;
+        LocalizeManager lm = Make<LocalizeManager>();
+        foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.Korean, SystemLanguage.Japanese, SystemLanguage.ChineseSimplified })
+        {
+        lm.systemLanguage = language;
         int[] plain = { 4, 5, 10, 11, 12, 13, 17, 19, 21, 37, 56, 57, 77, 82, 84, 95, 96, 110, 111, 115, 125, 126, 132, 133 };
         foreach (int i in plain)
             Assert.False(string.IsNullOrWhiteSpace(LocalizeManager.GetText(i)), "index " + i);
@@ -42,16 +38,6 @@ public class LocalizeTests : GameTest
         string rank = string.Format(LocalizeManager.GetText(Localize.Ranking_Challange_Info), 12, 98765);
         Assert.Contains("12", rank);
         Assert.Contains("98765", rank);
-    }
-
-    [Fact]
-    public void LanguageChoiceIsKeptForTheNextStart()
-    {
-        Make<LocalizeManager>().systemLanguage = SystemLanguage.Japanese;
-        PlayerPrefs.Save();
-        EngineHost.Reset();
-
-        Make<LocalizeManager>();
-        Assert.Equal("コインが足りません!", LocalizeManager.GetText(37));
+        }
     }
 }

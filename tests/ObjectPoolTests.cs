@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ObjectPoolTests : GameTest
+public class ObjectPoolTests : FreshEngineTest
 {
     ObjectPool Pool(GameObject prefab)
     {

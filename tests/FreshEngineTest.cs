@@ -6,11 +6,11 @@ using UnityEngine;
 /// Base of tests that run the game's own classes on the engine stand-in: a fresh engine and an
 /// empty prefs file for every test.
 /// </summary>
-public abstract class GameTest : IDisposable
+public abstract class FreshEngineTest : IDisposable
 {
     static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs");
 
-    protected GameTest()
+    protected FreshEngineTest()
     {
         Environment.SetEnvironmentVariable("GAME_PREFS", PrefsPath);
         File.Delete(PrefsPath);
