@@ -116,6 +116,7 @@ public sealed class GameHost : IDisposable
         catch (Exception e)
         {
             said = "error: " + e.Message;
+            Console.Error.WriteLine(e);
         }
         if (EngineHost.QuitRequested) Ended = true;
         return (said != null ? said + "\n" : "") + Screen();

@@ -8,6 +8,14 @@ using static Kit;
 // SelectBoss (the boss wheel). Host-main registers the three Build methods in build order.
 static class ScenesPlay
 {
+    // Build order as host-main wants it; the three builders are public too.
+    public static void Register()
+    {
+        EngineHost.AddScene("SelectBoss", BuildSelectBoss);
+        EngineHost.AddScene("Play", BuildPlay);
+        EngineHost.AddScene("Play_Sandback", BuildPlaySandback);
+    }
+
     public static void BuildPlay() { BuildFight(false); }
     public static void BuildPlaySandback() { BuildFight(true); }
 
@@ -17,16 +25,36 @@ static class ScenesPlay
         void OffOpeningPanel() { GameManager.instance.OffOpeningPanel(); }
     }
 
+    // The console's view of what the sprites and bars show: each lane's front block (while it is
+    // visible), the player's health and the boss's health in its current phase.
+    class FightView : MonoBehaviour
+    {
+        public Text lanes, bars;
+        void LateUpdate()
+        {
+            var gm = GameManager.instance;
+            var pools = ObjectPoolManager.Instance;
+            if (!gm || !pools || !pools.blockPool) return;
+            string[] front = { "-", "-" };
+            foreach (var b in pools.blockPool.GetComponentsInChildren<Block>())
+                for (int i = 0; i < 2; i++)
+                    if (b.targetPosV == gm.targetPosTfs[i].position && b.sr.color.a > 0.5f) front[i] = b.Type.ToString();
+            lanes.text = "Lanes: " + front[0] + " | " + front[1];
+            bars.text = string.Format("HP {0:P0} | Boss {1:P0} ({2} left)", gm.hpImage.fillAmount,
+                gm.enemyHpImages[gm.currentPaseIndex].fillAmount, gm.enemyHpImages.Length - gm.currentPaseIndex);
+        }
+    }
+
     static void BuildFight(bool sandback)
     {
-        MainCamera(true);
-        var gmObj = Obj("GameManager");
-        var gm = Add<GameManager>(gmObj);
+        var camAnim = MainCamera(true);
+        var gm = Add<GameManager>(Obj("GameManager"));
+        gm.cameraAni = camAnim;
         gm.sandBackMode = sandback;
         gm.activeColor = Color.white;
 
         // World: backgrounds, lanes, destroy point, hit and coin spots.
-        gm.backgroundImg = Many(6, i => { var b = Obj("Background (" + i + ")", null, false); Add<SpriteRenderer>(b).sprite = Blank(); return b; });
+        gm.backgroundImg = Many(6, i => { var b = Obj("Background (" + i + ")", null, false); Add<SpriteRenderer>(b).sprite = Art(b.name); return b; });
         gm.startTfs = new[] { Pos("StartPos (0)", -1.2f, -1f), Pos("StartPos (1)", 1.2f, -1f) };
         gm.targetPosTfs = new[] { Pos("TargetPos (0)", -1.2f, -2.2f), Pos("TargetPos (1)", 1.2f, -2.2f) };
         gm.destroyPosTf = Pos("DestroyPos", 0f, -5.5f);
@@ -44,7 +72,7 @@ static class ScenesPlay
         var player = Obj("Player");
         player.transform.position = new Vector3(0f, -3.5f, 0f);
         gm.playerSr = Add<SpriteRenderer>(player);
-        gm.playerSr.sprite = Blank();
+        gm.playerSr.sprite = Art("Player");
         gm.playerAnim = Anim(player, "Player_Idle", 0.3f, "Player_Beaten", "Player_Avoid", "Player_SwingSword", "Player_Punch2", "Player_Punch3");
         gm.playerAnim.AddState("Player_Win", 1.5f);
         gm.playerAnim.AddState("Player_Dying", 1.5f);
@@ -57,12 +85,12 @@ static class ScenesPlay
             a.transform.position = new Vector3(0f, 1.5f, 0f);
             var at = Add<Attacker>(a);
             at.index = i;
-            Add<SpriteRenderer>(a).sprite = Blank();
-            var an = Anim(a, "Attacker_Opening", 1f);
+            Add<SpriteRenderer>(a).sprite = Art(a.name);
+            var an = Clip(a, "Attacker_Opening", 1f);
             an.AddBehaviour("Attacker_Opening", new Attacker_OpenningOff());
             foreach (var d in Cons.AnimTrig_AttackerDyingArr) an.AddState(d, 1.5f);
-            at.pase1 = Blanks(4); at.pase2 = Blanks(4); at.pase3 = Blanks(4);
-            at.faceIconSprite = Blank();
+            at.pase1 = Arts(a.name + " Pase1", 4); at.pase2 = Arts(a.name + " Pase2", 4); at.pase3 = Arts(a.name + " Pase3", 4);
+            at.faceIconSprite = Art(a.name + " Face");
             gm.attackerList.Add(a);
         }
 
@@ -101,8 +129,8 @@ static class ScenesPlay
         gm.BuffInfoImage1 = Image("BuffImage1", Obj("Buff1", buffs));
         gm.BuffInfoImage2 = Image("BuffImage2", Obj("Buff2", buffs));
         var bm = Add<BuffManager>(Obj("BuffManager", ui));
-        bm.iconSprite = Blanks(4);
-        bm.coinbuffSprites = Blanks(5);
+        bm.iconSprite = Arts("BuffIcon", 4);
+        bm.coinbuffSprites = Arts("CoinBuffIcon", 5);
         bm.buffIconObj = Cached("BuffIcon", p => Add<Image>(p));
         bm.coinBuffIconObj = Cached("CoinBuffIcon", p =>
         {
@@ -120,7 +148,7 @@ static class ScenesPlay
         var cc = Add<CountController>(count);
         cc.countText = Text("CountText", count);
         cc.lockPanelObj = lockPanel;
-        var ca = Anim(count, "Count_Idle", 0f);
+        var ca = Clip(count, "Count_Idle", 0f);
         ca.enabled = false;
         for (int n = 1; n <= 5; n++)
         {
@@ -138,7 +166,7 @@ static class ScenesPlay
         // The round's opening: the boss's panel and the round number, then it hides itself.
         gm.OpeningPanel = Obj("OpeningPanel", ui, false);
         Add<OpeningPanelEvents>(gm.OpeningPanel);
-        var oa = Anim(gm.OpeningPanel, "Opening", 1.5f);
+        var oa = Clip(gm.OpeningPanel, "Opening", 1.5f);
         oa.AddEvent("Opening", 1.45f, "OffOpeningPanel");
         gm.AttackerOpeningPanel = Many(11, i => Obj("AttackerOpening (" + i + ")", gm.OpeningPanel, false));
         gm.roundText = Text("RoundText", gm.OpeningPanel);
@@ -154,10 +182,14 @@ static class ScenesPlay
         gm.gameOverScoreDetailText = Text("ScoreDetailText", gm.gameoverScorePanelObj);
         gm.gameOverTotalRankText = Text("RankText", gm.gameoverScorePanelObj);
         Add<GameRankShake>(gm.gameOverTotalRankText.gameObject);
-        var ra = Anim(gm.gameOverTotalRankText.gameObject, "Rank", 1f);
+        var ra = Clip(gm.gameOverTotalRankText.gameObject, "Rank", 1f);
         ra.AddEvent("Rank", 0.5f, "CameraShake");
         gm.newRecordTextObj = Text("NewRecordText", gm.gameoverScorePanelObj, "New Record!", false).gameObject;
         gm.restartObj = Obj("RestartBtn", gm.gameoverScorePanelObj);
+
+        var view = Add<FightView>(ui);
+        view.lanes = Text("LaneView", ui);
+        view.bars = Text("BarView", ui);
 
         // Lane taps: 0 is the left lane, 1 the right; the lock panel blocks them while it is up.
         for (int i = 0; i < 2; i++)
@@ -217,7 +249,7 @@ static class ScenesPlay
         return d;
     }
 
-    static void MainCamera(bool animated)
+    static Animator MainCamera(bool animated)
     {
         var go = Obj("Main Camera");
         go.tag = "MainCamera";
@@ -225,10 +257,19 @@ static class ScenesPlay
         var cam = Add<Camera>(go);
         cam.orthographic = true;
         cam.orthographicSize = 5f;
-        if (!animated) return;
+        if (!animated) return null;
         var a = Anim(go, "Camera_Idle", 0.3f, "Camera_LeftBeaten", "Camera_RightBeaten", "Camera_UpBeaten", "Camera_UpBeaten2", "Camera_Shake");
         a.MapTrigger("Shake", "Camera_Shake");
         Add<CameraShake>(go).CameraAnim = a;
+        return a;
+    }
+
+    // An animator with one clip, played when it is enabled.
+    static Animator Clip(GameObject go, string state, float length)
+    {
+        var a = Add<Animator>(go);
+        a.AddState(state, length);
+        return a;
     }
 
     // An animator whose first state is the resting one; each of the others lasts `length` and returns to it.
@@ -254,8 +295,6 @@ static class ScenesPlay
         return a;
     }
 
-    static Sprite Blank() { return Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero); }
-    static Sprite[] Blanks(int n) { return Many(n, i => Blank()); }
 
     static ObjectPool Pool(ObjectPoolManager pm, string name, GameObject prefab)
     {
@@ -280,7 +319,7 @@ static class ScenesPlay
         {
             var b = Add<Block>(p);
             b.blkSr = Add<SpriteRenderer>(p);
-            b.blkSr.sprite = Blank();
+            b.blkSr.sprite = Art("BlockFrame");
             b.sr = Add<SpriteRenderer>(Obj("Face", p));
             var c = Add<BoxCollider2D>(p);
             c.size = new Vector2(0.6f, 0.6f);

@@ -19,7 +19,7 @@ static class Scenes
         EngineHost.AddScene("Logo", Logo);
         EngineHost.AddScene("Home", Home);
         EngineHost.AddScene("SelectMode", SelectMode);
-        // ScenesPlay.Register(); // SelectBoss, Play, Play_Sandback (host/Scenes.Play.cs)
+        ScenesPlay.Register(); // SelectBoss, Play, Play_Sandback (host/Scenes.Play.cs)
         EngineHost.AddScene("Upgrade", Upgrade);
         EngineHost.AddScene("Store", Store);
         EngineHost.AddScene("Setting", Setting);
@@ -114,7 +114,9 @@ static class Scenes
         logo.loadingText = Text("LoadingText", c);
         var clip = Add<Animator>(logo.gameObject);
         clip.AddState("Logo", 1f);
+        clip.AddEvent("Logo", 0f, "PlayAsByIndex", 0); // the logo's jingle
         clip.AddEvent("Logo", 1f, "StartHome");
+        Add<AudioPlayer>(logo.gameObject).AudioList.Add(Add<AudioSource>(logo.gameObject));
 
         var managers = new List<GameObject>();
         Func<string, GameObject> M = name => { var go = Obj(name, null, false); managers.Add(go); return go; };
@@ -254,9 +256,12 @@ static class Scenes
             Label("HellGateLock Text", mc.hellGateLockPanel, 112);
         }
 
+        // My rank in each mode, under the mode's name.
+        Label("RankLabel_Challange", c, 1);
         var rank = Text("RankText_Challange", c);
         Add<RankText>(rank.gameObject).isChallangeRank = true;
         mc.rankTextObj_Challange = rank.gameObject;
+        Label("RankLabel_Sandback", c, 3);
         Add<RankText>(Text("RankText_Sandback", c).gameObject).isChallangeRank = false;
         mc.topRankerBackOBj = Panel("TopRankerBack", c, true);
         mc.topRankerText = Text("TopRanker", mc.topRankerBackOBj);
@@ -339,24 +344,7 @@ static class Scenes
         for (int i = 0; i < sm.num; i++)
         {
             var icon = Add<StoreIcon>(Panel("StoreIcon (" + i + ")", sm.gameObject, true));
-            if (i == 0)
-            {
-                icon.type = StoreIcon.ProductType.CoinBuff_Ads;
-                icon.typeIndex = (int)CoinBuffType.Admob;
-                icon.titleStr = " X1.5";
-                icon.detailStr = "30 min";
-                Add<AdsBuffCoolText>(Text("AdsBuffCool", icon.gameObject).gameObject);
-            }
-            else if (i <= 4)
-            {
-                icon.type = StoreIcon.ProductType.CoinBuff;
-                icon.productIndex = i - 1;
-                icon.typeIndex = i - 1;
-                icon.price = new[] { 1200, 2500, 3900, 5500 }[i - 1];
-                icon.titleStr = " X" + 2 * i;
-                icon.detailStr = "60 min";
-            }
-            else
+            if (i > 4)
             {
                 icon.type = StoreIcon.ProductType.Case;
                 icon.productIndex = i - 1;
@@ -365,9 +353,17 @@ static class Scenes
                 icon.caseNameLocalizeIndex = 58 + icon.typeIndex;
                 continue;
             }
+            bool ads = i == 0;
+            icon.type = ads ? StoreIcon.ProductType.CoinBuff_Ads : StoreIcon.ProductType.CoinBuff;
+            icon.productIndex = i - 1;
+            icon.typeIndex = ads ? (int)CoinBuffType.Admob : i - 1;
+            icon.price = ads ? 0 : new[] { 1200, 2500, 3900, 5500 }[i - 1];
+            icon.titleStr = ads ? " X1.5" : " X" + 2 * i;
+            icon.detailStr = ads ? "30 min" : "60 min";
             Text("Name", icon.gameObject, icon.titleStr.Trim());
             icon.defaultTimeText = "0:00";
             icon.timeText = Text("Time", icon.gameObject);
+            if (ads) Add<AdsBuffCoolText>(Text("AdsBuffCool", icon.gameObject).gameObject);
         }
         sm.outlineBoxRtf = Rect(Panel("OutlineBox", sm.gameObject, true));
         sm.titleText = Text("Title", c);
@@ -445,62 +441,62 @@ static class Scenes
         Btn("UpdateBtn", c, nv.BtnDown, 116);
     }
 
-    // ---- The ad SDK's sample scenes (Mobvista) ----
+    // ---- The ad SDK's sample scenes (Mobvista): a status line and buttons named by their action ----
 
-    static GameObject AdScene(string canvas, params (string name, UnityAction onClick)[] buttons)
+    static Button[] AdScene(string canvas, out GameObject c, params (string name, UnityAction onClick)[] buttons)
     {
-        var c = Screen(canvas);
-        foreach (var b in buttons) Btn(b.name, c, b.onClick, b.name);
-        return c;
-    }
-
-    static Button Find(GameObject parent, string name)
-    {
-        return parent.transform.Find(name).GetComponent<Button>();
+        c = Screen(canvas);
+        var b = new Button[buttons.Length];
+        for (int i = 0; i < b.Length; i++) b[i] = Btn(buttons[i].name, c, buttons[i].onClick, buttons[i].name);
+        return b;
     }
 
     static void NativeAds()
     {
         NativeAdsScene s = null;
-        var c = AdScene("NativeAdsCanvas", ("PreloadAds", () => s.PreloadNativeAds()), ("LoadAds", () => s.LoadAd("")),
+        GameObject c;
+        var b = AdScene("NativeAdsCanvas", out c, ("PreloadAds", () => s.PreloadNativeAds()), ("LoadAds", () => s.LoadAd("")),
             ("Register", () => s.RegisterUIView()), ("UnRegister", () => s.UnRegisterUIView()), ("Back", () => s.NextScene("Home")));
         s = Add<NativeAdsScene>(Obj("NativeAdsScene", c));
         s.status = Text("Status", c);
         s.panel = Image("AdPanel", c);
-        s.coverImage = Image("Cover", s.panel.gameObject);
-        s.iconImage = Image("Icon", s.panel.gameObject);
-        s.title = Text("AdTitle", s.panel.gameObject);
-        s.socialContext = Text("AdDesc", s.panel.gameObject);
-        s.InstallButtonText = Text("Install", Image("InstallButton", s.panel.gameObject).gameObject);
-        s.preLoadAdsButton = Find(c, "PreloadAds");
-        s.loadAdsButton = Find(c, "LoadAds");
-        s.registerButton = Find(c, "Register");
-        s.unRegisterButton = Find(c, "UnRegister");
-        s.backFrontButton = Find(c, "Back");
+        var ad = s.panel.gameObject;
+        s.coverImage = Image("Cover", ad);
+        s.iconImage = Image("Icon", ad);
+        s.title = Text("AdTitle", ad);
+        s.socialContext = Text("AdDesc", ad);
+        s.InstallButtonText = Text("Install", Image("InstallButton", ad).gameObject);
+        s.preLoadAdsButton = b[0];
+        s.loadAdsButton = b[1];
+        s.registerButton = b[2];
+        s.unRegisterButton = b[3];
+        s.backFrontButton = b[4];
     }
 
     static void OfferWallAds()
     {
         OfferWallAdsScene s = null;
-        var c = AdScene("OfferWallAdsCanvas", ("LoadAds", () => s.LoadAds()), ("ShowAds", () => s.ShowAds()),
+        GameObject c;
+        var b = AdScene("OfferWallAdsCanvas", out c, ("LoadAds", () => s.LoadAds()), ("ShowAds", () => s.ShowAds()),
             ("QueryRewards", () => s.QueryRewards()), ("Back", () => s.NextScene("Home")));
         s = Add<OfferWallAdsScene>(Obj("OfferWallAdsScene", c));
         s.status = Text("Status", c);
-        s.loadAdsButton = Find(c, "LoadAds");
-        s.showAdsButton = Find(c, "ShowAds");
-        s.queryRewardsButton = Find(c, "QueryRewards");
-        s.backFrontButton = Find(c, "Back");
+        s.loadAdsButton = b[0];
+        s.showAdsButton = b[1];
+        s.queryRewardsButton = b[2];
+        s.backFrontButton = b[3];
     }
 
     static void RewardAds()
     {
         RewardAdsScene s = null;
-        var c = AdScene("RewardAdsCanvas", ("LoadAds", () => s.LoadAds()), ("ShowAds", () => s.ShowAds()),
+        GameObject c;
+        var b = AdScene("RewardAdsCanvas", out c, ("LoadAds", () => s.LoadAds()), ("ShowAds", () => s.ShowAds()),
             ("Back", () => s.NextScene("Home")));
         s = Add<RewardAdsScene>(Obj("RewardAdsScene", c));
         s.status = Text("Status", c);
-        s.loadAdsButton = Find(c, "LoadAds");
-        s.showAdsButton = Find(c, "ShowAds");
-        s.backFrontButton = Find(c, "Back");
+        s.loadAdsButton = b[0];
+        s.showAdsButton = b[1];
+        s.backFrontButton = b[2];
     }
 }
