@@ -5,10 +5,9 @@ using UnityEngine.UI;
 using static Kit;
 
 // The fight scenes, as the Unity scenes hold them: Play (challenge), Play_Sandback (sandbag) and
-// SelectBoss (the boss wheel). Host-main registers the three Build methods in build order.
+// SelectBoss (the boss wheel). Register adds them in this build order; the builders are public too.
 static class ScenesPlay
 {
-    // Build order as host-main wants it; the three builders are public too.
     public static void Register()
     {
         EngineHost.AddScene("SelectBoss", BuildSelectBoss);
@@ -97,9 +96,9 @@ static class ScenesPlay
         // The pools (a persistent manager: a later copy destroys itself, the first one stays).
         var pm = Add<ObjectPoolManager>(Obj("ObjectPoolManager"));
         pm.blockPool = Pool(pm, "BlockPool", gm.blockObj = BlockPrefab());
-        pm.hitCanvasPool = Pool(pm, "HitCanvasPool", gm.hitCanvasObj = HitPrefab("HitCanvas", ""));
-        pm.criticalHitCanvasPool = Pool(pm, "CriticalHitCanvasPool", gm.criticalHitCanvasObj = HitPrefab("CriticalHitCanvas", ""));
-        pm.missCanvasPool = Pool(pm, "MissCanvasPool", HitPrefab("MissCanvas", "Miss"));
+        pm.hitCanvasPool = Pool(pm, "HitCanvasPool", gm.hitCanvasObj = HitPrefab("HitCanvas", -1));
+        pm.criticalHitCanvasPool = Pool(pm, "CriticalHitCanvasPool", gm.criticalHitCanvasObj = HitPrefab("CriticalHitCanvas", 122));
+        pm.missCanvasPool = Pool(pm, "MissCanvasPool", HitPrefab("MissCanvas", 120));
         pm.coinPool = Pool(pm, "CoinPool", gm.coinObj = CoinPrefab());
 
         // The screen.
@@ -121,13 +120,15 @@ static class ScenesPlay
         gm.comboGageObj = Obj("ComboGage", ui, false);
         gm.comboFillImage = Image("ComboFill", gm.comboGageObj);
         gm.feverPanelObj = Obj("FeverPanel", ui, false);
-        Text("FeverText", gm.feverPanelObj, "FEVER");
+        Label("FeverText", gm.feverPanelObj, 119);
         gm.feverEffectObj = Obj("FeverEffect", ui, false);
 
         var buffs = Obj("BuffInfoPanel", ui, false);
         gm.BuffInfoPanelObj = buffs;
         gm.BuffInfoImage1 = Image("BuffImage1", Obj("Buff1", buffs));
         gm.BuffInfoImage2 = Image("BuffImage2", Obj("Buff2", buffs));
+        Label("BuffTitle", buffs, 89);
+        Label("BuffHint", buffs, 131);
         var bm = Add<BuffManager>(Obj("BuffManager", ui));
         bm.iconSprite = Arts("BuffIcon", 4);
         bm.coinbuffSprites = Arts("CoinBuffIcon", 5);
@@ -146,6 +147,7 @@ static class ScenesPlay
         var count = Obj("ReadyPanel", ui);
         gm.readyPanel = count;
         var cc = Add<CountController>(count);
+        Label("ReadyText", count, 90);
         cc.countText = Text("CountText", count);
         cc.lockPanelObj = lockPanel;
         var ca = Clip(count, "Count_Idle", 0f);
@@ -176,7 +178,7 @@ static class ScenesPlay
         Text("KOText", gm.gameoverPanel, "K.O.");
         gm.gameoverPanel_2 = Obj("GameOverPanel2", gm.gameoverPanel, false);
         gm.conitnueImageObj = Obj("ContinueImage", gm.gameoverPanel_2);
-        Text("ContinueText", gm.conitnueImageObj, "Continue? (O)");
+        Label("ContinueText", gm.conitnueImageObj, 139);
         gm.gameOverCountText = Text("GameOverCountText", gm.gameoverPanel_2, "10");
         gm.gameoverScorePanelObj = Obj("ScorePanel", ui, false);
         gm.gameOverScoreDetailText = Text("ScoreDetailText", gm.gameoverScorePanelObj);
@@ -184,7 +186,7 @@ static class ScenesPlay
         Add<GameRankShake>(gm.gameOverTotalRankText.gameObject);
         var ra = Clip(gm.gameOverTotalRankText.gameObject, "Rank", 1f);
         ra.AddEvent("Rank", 0.5f, "CameraShake");
-        gm.newRecordTextObj = Text("NewRecordText", gm.gameoverScorePanelObj, "New Record!", false).gameObject;
+        gm.newRecordTextObj = Label("NewRecordText", gm.gameoverScorePanelObj, 16, false).gameObject;
         gm.restartObj = Obj("RestartBtn", gm.gameoverScorePanelObj);
 
         var view = Add<FightView>(ui);
@@ -233,13 +235,13 @@ static class ScenesPlay
         m.maxHpText = Text("MaxHpText", ui);
         m.powerText = Text("PowerText", ui);
         m.avoidText = Text("AvoidText", ui);
-        m.difficultyText = Text("DifficultyText", ui);
+        m.difficultyText = Label("DifficultyText", ui, 97);
         m.pvpText = Text("PvpText", ui);
         m.playerNameText = Text("PlayerNameText", ui);
     }
 
     // Localize rows of the ten bosses' names, in boss order.
-    const int BossNameIndex = 22;
+    const int BossNameIndex = 38;
 
     static difficultyIcons Stars(GameObject parent, BaseIcon icon)
     {
@@ -295,7 +297,6 @@ static class ScenesPlay
         return a;
     }
 
-
     static ObjectPool Pool(ObjectPoolManager pm, string name, GameObject prefab)
     {
         var p = Add<ObjectPool>(Obj(name, pm.gameObject));
@@ -327,9 +328,24 @@ static class ScenesPlay
         });
     }
 
-    static GameObject HitPrefab(string name, string text)
+    // A damage popup: HitCanvas writes the damage into its first text; a label row may follow.
+    static GameObject HitPrefab(string name, int label)
     {
-        return Cached(name, p => { Add<HitCanvas>(p); Add<Canvas>(p); Text("Text", p, text); });
+        return Cached(name, p =>
+        {
+            Add<HitCanvas>(p);
+            Add<Canvas>(p);
+            Text("Text", p);
+            if (label >= 0) Label("Label", p, label);
+        });
+    }
+
+    // A text that shows a row of TextData/Localize.
+    static Text Label(string name, GameObject parent, int row, bool active = true)
+    {
+        var t = Text(name, parent, "", active);
+        Add<LocalizeText>(t.gameObject).index = row;
+        return t;
     }
 
     static GameObject CoinPrefab()

@@ -1310,8 +1310,8 @@ public class GameManager : MonoBehaviour
             {
                 MakeHitCanvas(false, isLeft, result);               
             }
-            EnemyCurrentHp -= result;
             AttackTotalDamage += result;
+            EnemyCurrentHp -= result;
 
             if (isFiverTime)
             {
