@@ -33,6 +33,7 @@ public sealed class GameHost : IDisposable
         Scenes.Register();
         EngineHost.Reset();
         ResetStatics();
+        SdkStandIns.Reset();
     }
 
     /// <summary>Game seconds run after each command, so its results show (a 0.2 s scene change too).</summary>

@@ -31,6 +31,14 @@ namespace UnityEngine.Advertisements
         public static bool testMode { get; private set; }
         public static string gameId { get; private set; }
 
+        internal static void ResetState()
+        {
+            isInitialized = false;
+            testMode = false;
+            gameId = null;
+            Shown.Clear();
+        }
+
         public static void Initialize(string gameId)
         {
             Initialize(gameId, false);

@@ -32,6 +32,13 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get; private set; }
 
+        internal static void ResetState()
+        {
+            IsInitialized = false;
+            AppActivations = 0;
+            LoggedPurchases.Clear();
+        }
+
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;

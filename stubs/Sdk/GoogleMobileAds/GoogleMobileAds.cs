@@ -85,6 +85,8 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
 
+        internal static void ResetState() { Last = null; }
+
         public string AdUnitId { get; private set; }
         public AdSize Size { get; private set; }
         public AdPosition Position { get; private set; }
@@ -147,6 +149,8 @@ namespace GoogleMobileAds.Api
         public bool IsDestroyed { get; private set; }
         /// <summary>True once this ad has been shown (an interstitial shows once).</summary>
         public bool WasShown { get; private set; }
+
+        internal static void ResetState() { TimesShown = 0; }
 
         public InterstitialAd(string adUnitId)
         {

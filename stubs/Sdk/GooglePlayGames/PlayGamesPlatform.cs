@@ -77,6 +77,12 @@ namespace GooglePlayGames
             Record("Social: " + which + " UI");
         }
 
+        internal static void ResetState()
+        {
+            instance = null;
+            Calls.Clear();
+        }
+
         internal static void Record(string call)
         {
             Calls.Add(call);

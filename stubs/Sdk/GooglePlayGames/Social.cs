@@ -36,6 +36,8 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return Active.localUser; } }
 
+        internal static void ResetState() { active = null; }
+
         public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
 
         public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }

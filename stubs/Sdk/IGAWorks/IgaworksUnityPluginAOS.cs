@@ -10,6 +10,8 @@ namespace IgaworksUnityAOS
         /// <summary>Every call into the plug-in, as "Class.method(arg)", in order.</summary>
         public static readonly List<string> Calls = new List<string>();
 
+        internal static void ResetState() { Calls.Clear(); }
+
         public static void InitPlugin()
         {
             Record("IgaworksUnityPluginAOS.InitPlugin()");

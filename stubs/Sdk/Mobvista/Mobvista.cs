@@ -1,8 +1,9 @@
 // Plain stand-in for the Mobvista ad SDK's Unity plug-in (namespace AssemblyCSharpMVpass). Every call is
 // recorded in MVUnity.Calls and logged. Where the native SDK would answer, this one answers the same way:
 // GameObject.Find(bridge).SendMessage(method, payload) to the bridge objects the game names
-// ("nativeBridge", "offerwallBridge", "rewardwallBridge"), at once (the native side would answer a little
-// later, on the main thread). Each answer is recorded in MVUnity.Answers. What it answers:
+// ("nativeBridge", "offerwallBridge", "rewardwallBridge"), on the next frame, as UnitySendMessage delivers a
+// native answer on the main thread after the call returned (the bridge is looked up then). Each answer is
+// recorded in MVUnity.Answers when given. What it answers:
 //  - native ads: LoadNativeAdsInUnity -> callback_android_data {"objects":[campaigns]}, one campaign per
 //    ad the init's templates ask for (adsNum summed), with images on this machine's game server:
 //    GAME_SERVER_URL + "/ads/icon.png" and GAME_SERVER_URL + "/ads/cover.png"; before Init, or with
@@ -94,6 +95,14 @@ namespace AssemblyCSharpMVpass
         /// <summary>Every answer sent to a bridge, as "bridge.method payload", in order.</summary>
         public static readonly List<string> Answers = new List<string>();
 
+        internal static void ResetState()
+        {
+            Calls.Clear();
+            Answers.Clear();
+            pending.Clear();
+            MVRewardAdsUnity.ResetState();
+        }
+
         public static void InitMVSDKInUnity(string appId, string apiKey, string applicationId)
         {
             Record("MVUnity.InitMVSDKInUnity", appId, apiKey, applicationId);
@@ -116,10 +125,29 @@ namespace AssemblyCSharpMVpass
             Debug.Log("Mobvista: " + call);
         }
 
-        /// <summary>What the native side does: UnitySendMessage(bridge, method, payload).</summary>
+        static readonly List<string[]> pending = new List<string[]>();
+        static GameObject courier;
+
+        /// <summary>What the native side does: UnitySendMessage(bridge, method, payload), delivered next frame.</summary>
         internal static void Answer(string bridge, string method, string payload)
         {
             Answers.Add(bridge + "." + method + " " + payload);
+            pending.Add(new[] { bridge, method, payload });
+            if (courier) return;
+            courier = new GameObject("MobvistaNative");
+            UnityEngine.Object.DontDestroyOnLoad(courier);
+            courier.AddComponent<MVNativeCourier>();
+        }
+
+        internal static void DeliverPending()
+        {
+            string[][] now = pending.ToArray();
+            pending.Clear();
+            foreach (string[] m in now) Deliver(m[0], m[1], m[2]);
+        }
+
+        static void Deliver(string bridge, string method, string payload)
+        {
             GameObject target = GameObject.Find(bridge);
             if (!target)
             {
@@ -136,6 +164,12 @@ namespace AssemblyCSharpMVpass
             string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
             return string.IsNullOrEmpty(url) ? null : url.TrimEnd('/');
         }
+    }
+
+    /// <summary>The plug-in's main-thread side: hands the queued native answers on, once a frame.</summary>
+    public class MVNativeCourier : MonoBehaviour
+    {
+        void Update() { MVUnity.DeliverPending(); }
     }
 
     public class MVNativeAdsUnity
@@ -263,6 +297,12 @@ namespace AssemblyCSharpMVpass
 
         static readonly HashSet<string> units = new HashSet<string>();
         static readonly HashSet<string> loaded = new HashSet<string>();
+
+        internal static void ResetState()
+        {
+            units.Clear();
+            loaded.Clear();
+        }
 
         public static void sharedInstanceForAndroid(string unitId)
         {

@@ -325,6 +325,13 @@ namespace UnityEngine.Purchasing
             answerPaid = paid;
         }
 
+        internal static void ResetState()
+        {
+            answerPaid = false;
+            Log.Clear();
+            Receipts.Clear();
+        }
+
         internal class Controller : IStoreController, IExtensionProvider, IAppleExtensions
         {
             readonly IStoreListener listener;
