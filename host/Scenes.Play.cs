@@ -193,12 +193,10 @@ static class ScenesPlay
         view.lanes = Text("LaneView", ui);
         view.bars = Text("BarView", ui);
 
-        // Lane taps: 0 is the left lane, 1 the right; the lock panel blocks them while it is up.
-        for (int i = 0; i < 2; i++)
-        {
-            int lane = i;
-            Button(i == 0 ? "LeftBtn" : "RightBtn", ui, () => { if (!lockPanel.activeInHierarchy) GameManager.instance.ActionBtn(lane); });
-        }
+        // Lane taps, through the frame's press-down handlers (FrameCanvas.LeftBtnDown / RightBtnDown);
+        // the lock panel blocks them while it is up.
+        Button("LeftBtn", ui, () => { if (!lockPanel.activeInHierarchy) FrameCanvas.instance.LeftBtnDown(); });
+        Button("RightBtn", ui, () => { if (!lockPanel.activeInHierarchy) FrameCanvas.instance.RightBtnDown(); });
     }
 
     public static void BuildSelectBoss()

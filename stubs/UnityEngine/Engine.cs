@@ -126,12 +126,14 @@ namespace UnityEngine
             else b.EngineDisabled();
         }
 
+        // While suspended (a scene building, a clone being assembled) only activation waits for the
+        // pass that follows; switching off something already live calls OnDisable at once.
         internal static void EnabledChanged(Behaviour b)
         {
-            if (suspended > 0 || b.owner == null || b.destroyed) return;
+            if (b.owner == null || b.destroyed) return;
             if (b.EnabledFlag)
             {
-                if (b.live || !b.owner.activeInHierarchy) return;
+                if (suspended > 0 || b.live || !b.owner.activeInHierarchy) return;
                 if (b is MonoBehaviour mb && !mb.awoken) return;
                 GoLive(b);
             }
@@ -140,11 +142,10 @@ namespace UnityEngine
 
         internal static void ActivityChanged(GameObject go, bool wasActive)
         {
-            if (suspended > 0) return;
             bool now = go.activeInHierarchy;
             if (now == wasActive) return;
-            if (now) ActivateTree(go);
-            else DeactivateTree(go);
+            if (!now) DeactivateTree(go);
+            else if (suspended == 0) ActivateTree(go);
         }
 
         static void ActivateTree(GameObject go)

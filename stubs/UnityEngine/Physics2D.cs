@@ -1,6 +1,8 @@
 // Stand-in for Unity's 2D physics: rigidbodies move by velocity and gravity; colliders are
 // axis-aligned boxes around their transform, and OnTriggerEnter2D / OnTriggerExit2D go to both
-// objects' behaviours when two active colliders start / stop overlapping.
+// objects' behaviours when two active colliders start / stop overlapping. As in Unity, a pair counts
+// only if at least one side has a Rigidbody2D (on its object or a parent); there is no collision
+// response, so every contact is reported as a trigger.
 using System;
 using System.Collections.Generic;
 
@@ -69,7 +71,7 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
+        public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
         internal virtual Vector2 LocalSize { get { return Vector2.one; } }
 
         public Bounds bounds
@@ -116,6 +118,9 @@ namespace UnityEngine
                     var a = colliders[i];
                     var b = colliders[j];
                     if (a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+                    var ra = a.attachedRigidbody;
+                    var rb = b.attachedRigidbody;
+                    if (ra == null && rb == null || ra == rb) continue;
                     now.Add(Key(a, b));
                 }
             var entered = new List<(Collider2D, Collider2D)>();
