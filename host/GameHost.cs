@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -129,13 +130,13 @@ public sealed class GameHost : IDisposable
             .Select(go => go.GetComponent<T>()).Where(c => c != null);
     }
 
-    // The active Button named so: its onClick, if it can be pressed.
+    // A finger tap on the active Button named so, if it can be pressed.
     static string Click(string name)
     {
         var b = Active<Button>(name).FirstOrDefault();
         if (b == null) return "no active button " + name;
         if (!b.interactable || !b.enabled) return name + " can't be pressed";
-        b.onClick.Invoke();
+        ExecuteEvents.Tap(b.gameObject);
         return null;
     }
 
