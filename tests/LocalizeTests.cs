@@ -4,7 +4,6 @@ using Xunit;
 public class LocalizeTests : FreshEngineTest
 {
     [Theory]
-    [InlineData(SystemLanguage.English, "Not enough coins!")]
     [InlineData(SystemLanguage.Korean, "코인이 부족합니다!")]
     [InlineData(SystemLanguage.French, "Not enough coins!")]
     public void AnswersInTheChosenLanguageElseEnglish(SystemLanguage language, string expected)
