@@ -6,23 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
-
     public class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public struct AnimatorStateInfo
     {
-        internal string stateName;
         internal float stateLength, stateTime;
 
-        public bool IsName(string name) { return stateName == name; }
-        public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (stateName ?? "")); } }
         public float length { get { return stateLength > 0 ? stateLength : float.PositiveInfinity; } }
         public float normalizedTime { get { return stateLength > 0 ? stateTime / stateLength : 0f; } }
         public bool loop { get { return false; } }
@@ -49,7 +42,6 @@ namespace UnityEngine
         float stateTime;
         bool finished;   // a state with a length and no next state stays, idle, at its end
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
 
         // ---------- host extras ----------
@@ -73,7 +65,6 @@ namespace UnityEngine
         public void AddBehaviour(string state, StateMachineBehaviour behaviour) { Need(state).behaviours.Add(behaviour); }
         public void MapTrigger(string trigger, string state) { triggerMap[trigger] = state; }
         public void MapInteger(string parameter, int value, string state) { integerMap[(parameter, value)] = state; }
-        public string CurrentState { get { return current == null ? null : current.name; } }
         public IReadOnlyList<string> Triggers { get { return triggers; } }
 
         State Get(string name) { return states.Find(s => s.name == name); }
@@ -105,8 +96,6 @@ namespace UnityEngine
             else parameters[name] = true;
         }
 
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-
         public void SetInteger(string name, int value)
         {
             parameters[name] = value;
@@ -114,27 +103,14 @@ namespace UnityEngine
             if (integerMap.TryGetValue((name, value), out target)) Enter(Need(target));
         }
 
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(current); }
-
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = 17;
-                foreach (char c in name) h = h * 31 + c;
-                return h;
-            }
-        }
-
         AnimatorStateInfo Info(State s)
         {
-            return new AnimatorStateInfo { stateName = s == null ? null : s.name, stateLength = s == null ? 0 : s.length, stateTime = stateTime };
+            return new AnimatorStateInfo { stateLength = s == null ? 0 : s.length, stateTime = stateTime };
         }
 
         // ---------- playing ----------

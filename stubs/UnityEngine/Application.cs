@@ -1,6 +1,5 @@
 // Stand-in for Unity's Application: the platform is Android; OpenURL and Quit are reported to the host.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -8,15 +7,8 @@ namespace UnityEngine
     {
         public static string version { get; set; } = "1.0";
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string identifier { get; set; } = "com.game.standin";
-        public static string bundleIdentifier { get { return identifier; } }
-        public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Company";
 
         public static SystemLanguage systemLanguage
         {
@@ -28,19 +20,6 @@ namespace UnityEngine
                 return SystemLanguage.English;
             }
         }
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                var path = Path.Combine(Path.GetTempPath(), "game-persistent");
-                Directory.CreateDirectory(path);
-                return path;
-            }
-        }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
         public static void OpenURL(string url)
         {

@@ -209,17 +209,17 @@ namespace UnityEngine
 
     internal static class Invokes
     {
-        class Entry { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+        class Entry { public MonoBehaviour owner; public string method; public double due; }
         static readonly List<Entry> entries = new List<Entry>();
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float time)
         {
             if (Messages.Find(owner.GetType(), method, 0) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
                 return;
             }
-            entries.Add(new Entry { owner = owner, method = method, due = Time.Now + time, repeat = repeat });
+            entries.Add(new Entry { owner = owner, method = method, due = Time.Now + time });
         }
 
         internal static void Cancel(MonoBehaviour owner, string method)
@@ -238,7 +238,7 @@ namespace UnityEngine
             {
                 if (!entries.Contains(e) || !Time.Reached(e.due)) continue;
                 if (e.owner.destroyed) { entries.Remove(e); continue; }
-                if (e.repeat > 0) e.due += e.repeat; else entries.Remove(e);
+                entries.Remove(e);
                 Messages.CallLifecycle(e.owner, e.method);
             }
         }

@@ -64,12 +64,6 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> AllObjects { get { return Engine.LiveObjects(); } }
 
-        public static GameObject FindAny(string name)
-        {
-            foreach (var go in Engine.LiveObjects()) if (go.name == name) return go;
-            return null;
-        }
-
         internal static void ReportUrl(string url)
         {
             openedUrls.Add(url);

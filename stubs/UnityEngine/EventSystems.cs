@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-        public bool IsPointerOverGameObject() => false;
     }
 
     public class BaseEventData
@@ -22,7 +21,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
         internal readonly EventSystem eventSystem;
         public bool used { get; private set; }
-        public GameObject selectedObject { get; set; }
         public void Use() { used = true; }
         public void Reset() { used = false; }
     }
@@ -39,12 +37,9 @@ namespace UnityEngine.EventSystems
         public bool dragging { get; set; }
         public bool eligibleForClick { get; set; }
         public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public int pointerId { get; set; }
         public InputButton button { get; set; } = InputButton.Left;
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public override string ToString() => "Position: " + position + " delta: " + delta + " dragging: " + dragging;
     }
 
@@ -71,10 +66,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, e) => h.OnPointerDown((PointerEventData)e);
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, e) => h.OnPointerUp((PointerEventData)e);
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, e) => h.OnPointerClick((PointerEventData)e);
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, e) => h.OnBeginDrag((PointerEventData)e);
-        public static EventFunction<IDragHandler> dragHandler { get; } = (h, e) => h.OnDrag((PointerEventData)e);
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, e) => h.OnEndDrag((PointerEventData)e);
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, e) => h.OnSubmit(e);
 
         /// <summary>Calls the handler on each active, enabled component of the object implementing T. True if any did.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

@@ -32,7 +32,6 @@ namespace UnityEngine
         public Transform transform { get { return tf; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
         public string tag
         {
@@ -181,19 +180,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) { return Engine.Find(name); }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.LiveObjects()) if (go.tagName == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in Engine.LiveObjects()) if (go.tagName == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -11,9 +11,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return down.Count > 0; } }
 
         internal static void Press(KeyCode key) { queued.Add(key); }
 

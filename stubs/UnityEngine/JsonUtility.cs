@@ -43,15 +43,6 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrWhiteSpace(json)) return;
-            var root = Parse(json);
-            if (root.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-            Fill(objectToOverwrite, objectToOverwrite.GetType(), root, 0);
-        }
-
         // ---- which fields and types take part ----
 
         static IEnumerable<FieldInfo> Fields(Type t)

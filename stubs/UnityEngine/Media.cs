@@ -49,8 +49,6 @@ namespace UnityEngine
         }
 
         static int BigEndian(byte[] d, int at, int n) { int v = 0; for (int k = 0; k < n; k++) v = (v << 8) | d[at + k]; return v; }
-
-        public void Apply() { }
     }
 
     public class Sprite : Object
@@ -93,10 +91,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         /// <summary>Stand-in extra: how many times Play was called (tests read it).</summary>
         public int PlayCount { get; private set; }
 
@@ -116,7 +111,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale) { PlayCount++; }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
     }
 
     public static class AudioListener
@@ -129,9 +123,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Material material { get; set; }
-        public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class SpriteRenderer : Renderer
@@ -139,6 +130,5 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 }

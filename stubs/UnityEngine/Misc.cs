@@ -19,8 +19,6 @@ namespace UnityEngine
                 return id;
             }
         }
-        public static string deviceModel => "Stand-in";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class SleepTimeout
@@ -31,12 +29,10 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 720;
-        public static int height { get; private set; } = 1280;
-        public static float dpi => 320f;
+        public static int width { get; } = 720;
+        public static int height { get; } = 1280;
         public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -11,16 +11,12 @@ namespace UnityEngine
         readonly int instanceId = ++nextInstanceId;
         string objectName = "";
         internal bool destroyed;
-        public HideFlags hideFlags { get; set; }
 
         public virtual string name
         {
             get { return objectName; }
             set { objectName = value ?? ""; }
         }
-
-        public int GetInstanceID() { return instanceId; }
-        internal int InstanceId { get { return instanceId; } }
 
         public override int GetHashCode() { return instanceId; }
 
@@ -69,9 +65,6 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjectsOfType(type).ToArray(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjectsOfType(typeof(T)).ConvertAll(o => (T)o).ToArray(); }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class ScriptableObject : Object
     {

@@ -27,7 +27,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
@@ -39,12 +38,6 @@ namespace UnityEngine
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
         public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
 
         // A Force acts over one physics step (Time.fixedDeltaTime); an Impulse changes velocity at once.
@@ -54,8 +47,6 @@ namespace UnityEngine
             float m = mass > 0 ? mass : 1f;
             velocity += force / m * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
         }
-
-        public void MovePosition(Vector2 p) { position = p; }
 
         internal void Step(float dt)
         {
@@ -84,8 +75,6 @@ namespace UnityEngine
                 return new Bounds(c, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
             }
         }
-
-        public bool IsTouching(Collider2D other) { return bounds.Intersects(other.bounds); }
     }
 
     public class BoxCollider2D : Collider2D

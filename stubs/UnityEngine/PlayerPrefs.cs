@@ -13,9 +13,6 @@ namespace UnityEngine
         static string path;
         static readonly object gate = new object();
 
-        /// <summary>The file in use: GAME_PREFS, else .game-prefs.json in the home folder.</summary>
-        public static string FilePath { get { lock (gate) { Load(); return path; } } }
-
         /// <summary>Forgets what is in memory and reads the file again (GAME_PREFS is read anew too).</summary>
         public static void Reload() { lock (gate) { values = null; Load(); } }
 
@@ -25,10 +22,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) { lock (gate) { Load(); return key != null && values.ContainsKey(key); } }
         public static void DeleteKey(string key) { lock (gate) { Load(); if (key != null && values.Remove(key)) Write(); } }
-        public static void DeleteAll() { lock (gate) { Load(); values.Clear(); Write(); } }
-        public static void Save() { lock (gate) { Load(); Write(); } }
 
         static object Get(string key)
         {

@@ -45,8 +45,6 @@ namespace UnityEngine
                 if (Path.GetFileNameWithoutExtension(f) == stem && !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) return f;
             return null;
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public class TextAsset : Object

@@ -16,8 +16,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return sceneName; } }
         public int buildIndex { get { return index - 1; } }
-        public bool IsValid() { return index > 0; }
-        public bool isLoaded { get { return IsValid(); } }
 
         public bool Equals(Scene other) { return index == other.index && sceneName == other.sceneName; }
         public override bool Equals(object obj) { return obj is Scene s && Equals(s); }
@@ -29,8 +27,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCountInBuildSettings { get { return Engine.scenes.Count; } }
 
         public static Scene GetActiveScene() { return Engine.activeScene; }
 

@@ -8,13 +8,8 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
 
         public static float timeScale
@@ -37,14 +32,13 @@ namespace UnityEngine
             scaledSum += (double)dt * scale;
             unscaledSum += dt;
             time = (float)scaledSum;
-            unscaledTime = (float)unscaledSum;
         }
 
         internal static void Reset()
         {
             scale = 1f;
             scaledSum = unscaledSum = 0;
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+            time = deltaTime = unscaledDeltaTime = 0f;
         }
     }
 }

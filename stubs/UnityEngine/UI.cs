@@ -5,74 +5,39 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] Material m_Material;
-        [SerializeField] bool m_RaycastTarget = true;
 
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public virtual Material material { get => m_Material; set => m_Material = value; }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public virtual void SetNativeSize() { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        [SerializeField] bool m_Maskable = true;
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] string m_Text = "";
         [SerializeField] Font m_Font;
-        [SerializeField] int m_FontSize = 14;
-        [SerializeField] FontStyle m_FontStyle;
-        [SerializeField] TextAnchor m_Alignment;
-        [SerializeField] bool m_RichText = true;
-        [SerializeField] bool m_BestFit;
-        [SerializeField] float m_LineSpacing = 1f;
 
         public Text() { m_Color = new Color(0.19607843f, 0.19607843f, 0.19607843f, 1f); }
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
-        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
-        public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
         public override string ToString() => m_Text;
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
 
         [SerializeField] Sprite m_Sprite;
-        [NonSerialized] Sprite m_OverrideSprite;
         [SerializeField] Type m_Type;
-        [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] bool m_FillClockwise = true;
-        [SerializeField] int m_FillOrigin;
-        [SerializeField] bool m_PreserveAspect;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_OverrideSprite ?? m_Sprite; set => m_OverrideSprite = value; }
         public Type type { get => m_Type; set => m_Type = value; }
-        public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public bool fillClockwise { get => m_FillClockwise; set => m_FillClockwise = value; }
-        public int fillOrigin { get => m_FillOrigin; set => m_FillOrigin = value; }
-        public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -81,7 +46,6 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
         protected bool isPointerInside { get; private set; }
@@ -150,7 +114,6 @@ namespace UnityEngine.UI
         public ContentType contentType { get => m_ContentType; set => m_ContentType = value; }
         public Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
         public Graphic placeholder { get => m_Placeholder; set => m_Placeholder = value; }
-        public bool isFocused { get; private set; }
 
         /// <summary>Setting the text (cut to characterLimit) shows it in textComponent and raises onValueChanged when it changed.</summary>
         public string text
@@ -166,25 +129,18 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(v);
             }
         }
-
-        public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { if (isFocused) { isFocused = false; m_OnEndEdit.Invoke(m_Text); } }
     }
 
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-        [SerializeField] RectTransform m_Content;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         [NonSerialized] Vector2 m_NormalizedPosition;
         [NonSerialized] bool m_Dragging;
 
-        public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public Vector2 velocity { get; set; }
 
@@ -193,10 +149,6 @@ namespace UnityEngine.UI
             get => m_NormalizedPosition;
             set { if (value == m_NormalizedPosition) return; m_NormalizedPosition = value; m_OnValueChanged.Invoke(value); }
         }
-        public float horizontalNormalizedPosition { get => m_NormalizedPosition.x; set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        public float verticalNormalizedPosition { get => m_NormalizedPosition.y; set => normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-
-        public void StopMovement() { velocity = Vector2.zero; }
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
         public virtual void OnBeginDrag(PointerEventData eventData) { if (IsActive()) m_Dragging = true; }
@@ -212,9 +164,4 @@ namespace UnityEngine.UI
         public virtual void OnEndDrag(PointerEventData eventData) { m_Dragging = false; }
         public virtual void OnScroll(PointerEventData data) { }
     }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 }

@@ -35,12 +35,10 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return result != null; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public string error { get { return result == null ? null : result.error; } }
         public byte[] bytes { get { return result == null || result.error != null ? new byte[0] : result.bytes; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public string text
         {
             get
@@ -177,9 +175,5 @@ namespace UnityEngine
 namespace UnityEngine.Networking
 {
     // Only so that `using UnityEngine.Networking;` compiles; the game uses WWW.
-    public class UnityWebRequest
-    {
-        public static string EscapeURL(string s) { return WWW.EscapeURL(s); }
-        public static string UnEscapeURL(string s) { return WWW.UnEscapeURL(s); }
-    }
+    public class UnityWebRequest { }
 }

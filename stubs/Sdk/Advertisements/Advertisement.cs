@@ -17,7 +17,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -25,9 +24,7 @@ namespace UnityEngine.Advertisements
         /// <summary>The placement of every ad shown ("" for the default one), in order.</summary>
         public static readonly List<string> Shown = new List<string>();
 
-        public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
-        public static bool isShowing { get { return false; } }
         public static bool testMode { get; private set; }
         public static string gameId { get; private set; }
 

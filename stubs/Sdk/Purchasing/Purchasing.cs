@@ -162,7 +162,6 @@ namespace UnityEngine.Purchasing
         /// <summary>The receipt of this product's last purchase, null before one.</summary>
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
         internal Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase)
         {
