@@ -109,7 +109,7 @@ namespace UnityEngine
                 return SerializableType(t.GetGenericArguments()[0], false);
             if (t.IsValueType && t.Assembly == engine) return true;
             if (typeof(Events.UnityEventBase).IsAssignableFrom(t)) return true;
-            return !t.IsAbstract && !t.IsGenericType && t.IsSerializable && t.Namespace?.StartsWith("System") != true;
+            return !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true;
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)

@@ -123,7 +123,7 @@ namespace UnityEngine
                     }
         }
 
-        internal static void Reset()
+        internal static new void Reset()
         {
             lock (inFlight) inFlight.Clear();
         }
