@@ -12,9 +12,7 @@ namespace UnityEngine
         public static float RealTimeoutSeconds = 5f;
 
         public static IReadOnlyList<string> OpenedUrls { get { return openedUrls; } }
-        public static event Action<string> UrlOpened;
         public static bool QuitRequested { get; private set; }
-        public static event Action Quit;
 
         // Exceptions thrown by game code (lifecycle, coroutines, messages...) that were logged and swallowed, as Unity does.
         public static IReadOnlyList<Exception> Exceptions { get { return Engine.exceptions; } }
@@ -67,13 +65,11 @@ namespace UnityEngine
         internal static void ReportUrl(string url)
         {
             openedUrls.Add(url);
-            UrlOpened?.Invoke(url);
         }
 
         internal static void ReportQuit()
         {
             QuitRequested = true;
-            Quit?.Invoke();
         }
     }
 }
