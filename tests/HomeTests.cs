@@ -7,22 +7,6 @@ using Xunit;
 // Issue 3, jobs 2, 5 and 6: Home's keys and quit question, the hot-time reward, sharing.
 public class HomeTests : HostTest
 {
-    // Puts the local clock at the given hour of the day (the game reads DateTime.Now).
-    void LocalHour(int hour)
-    {
-        int o = ((hour - DateTime.UtcNow.Hour) % 24 + 24) % 24;
-        if (o > 14) o -= 24;
-        Env("TZ", o >= 0 ? "Etc/GMT-" + o : "Etc/GMT+" + -o);
-        TimeZoneInfo.ClearCachedData();
-        Assert.Equal(hour, DateTime.Now.Hour);
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        TimeZoneInfo.ClearCachedData();
-    }
-
     [Theory]
     [InlineData("o")]
     [InlineData("left")]

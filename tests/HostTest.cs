@@ -17,7 +17,18 @@ public abstract class HostTest : IDisposable
     protected HostTest()
     {
         File.Delete(PrefsPath);
+        LocalHour(11); // outside the hot-time reward's hours, so no reward message covers Home
         Game = new GameHost(PrefsPath);
+    }
+
+    /// <summary>Puts the local clock at the given hour of the day (the game reads DateTime.Now).</summary>
+    protected void LocalHour(int hour)
+    {
+        int o = ((hour - DateTime.UtcNow.Hour) % 24 + 24) % 24;
+        if (o > 14) o -= 24;
+        Env("TZ", o >= 0 ? "Etc/GMT-" + o : "Etc/GMT+" + -o);
+        TimeZoneInfo.ClearCachedData();
+        if (DateTime.Now.Hour != hour) throw new InvalidOperationException("local hour " + DateTime.Now.Hour);
     }
 
     protected GameServer.Server Server { get { return Game.Server; } }
@@ -53,5 +64,6 @@ public abstract class HostTest : IDisposable
         Game.Dispose();
         foreach (var e in savedEnv) Environment.SetEnvironmentVariable(e.Key, e.Value);
         File.Delete(PrefsPath);
+        TimeZoneInfo.ClearCachedData();
     }
 }
