@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -56,7 +57,7 @@ public class DataManager : MonoBehaviour
             // A row must give a level, a value and a price. A bad field skips the rest of the row,
             // and a bad price leaves the value stored without a price.
             if (int.TryParse(words[1], out lv)) {
-                if (float.TryParse(words[2], out val)) {
+                if (float.TryParse(words[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val)) {
                     if (!DataDic[words[0]].ContainsKey(lv))
                         DataDic[words[0]].Add(lv, val);
                     else {
@@ -121,8 +122,8 @@ public class DataManager : MonoBehaviour
             string[] words = line[i].Split('\t');
             damageScoreDataList.Add(
                 new DamageScoreData(
-                    float.Parse(words[0]),
-                    float.Parse(words[1]),
+                    float.Parse(words[0], CultureInfo.InvariantCulture),
+                    float.Parse(words[1], CultureInfo.InvariantCulture),
                     int.Parse(words[2])));
         }
 
@@ -554,10 +555,10 @@ public class BossData
     public BossData(string[] words) {
         index = int.Parse(words[0]);
         name = words[1];
-        maxHp = float.Parse(words[2]);
-        beatenPower = float.Parse(words[3]);
-        autoPower = float.Parse(words[4]);
-        avoidPercent = float.Parse(words[5]);
+        maxHp = float.Parse(words[2], CultureInfo.InvariantCulture);
+        beatenPower = float.Parse(words[3], CultureInfo.InvariantCulture);
+        autoPower = float.Parse(words[4], CultureInfo.InvariantCulture);
+        avoidPercent = float.Parse(words[5], CultureInfo.InvariantCulture);
     }
 }
 

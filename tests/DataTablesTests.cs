@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,25 @@ public class DataTablesTests : FreshEngineTest
             Assert.True(dm.PriceDic[type.ToString()][100] > dm.PriceDic[type.ToString()][0]);
         }
         Assert.Equal(Enumerable.Range(0, 10), dm.PriceDic[AttributeType.Case.ToString()].Keys.OrderBy(k => k));
+    }
+
+    [Fact]
+    public void TablesReadDotDecimalsUnderACommaDecimalCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            DataManager dm = Make<DataManager>();
+
+            Assert.Equal(1.1f, dm.DataDic[AttributeType.Heal.ToString()][1]);
+            Assert.Equal(0.5f, dm.BossDataList[0].autoPower);
+            Assert.Equal(0.5f, dm.DamageScoreDataList[1].coef);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
