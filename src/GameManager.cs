@@ -1030,7 +1030,7 @@ public class GameManager : MonoBehaviour
         
         int index = 0;
         // Full brackets add their fixed score until the first bracket whose max is above the total
-        // damage.
+        // damage. Past the last bracket nothing more is added.
         for (; index < DataManager.instance.DamageScoreDataList.Count; index++)
         {
             if (DataManager.instance.DamageScoreDataList[index].max > totalDamage)
@@ -1039,6 +1039,8 @@ public class GameManager : MonoBehaviour
             }
             tempScore += DataManager.instance.DamageScoreDataList[index].score;
         }
+        if (index == DataManager.instance.DamageScoreDataList.Count)
+            return tempScore;
 
         if(index > 0)
             tempScore += (int)((totalDamage - DataManager.instance.DamageScoreDataList[index - 1].max) * DataManager.instance.DamageScoreDataList[index].coef);

@@ -378,5 +378,12 @@ public class FightTests : FightTest
             Assert.Equal(coins + (int)(c.Item2 * 0.3f), Data.Coin);
         }
         Assert.Equal(109000, Data.MaxScore_Challange);
+
+        // Past the last bracket the score is the sum of every bracket's score.
+        Gm.gameoverScorePanelObj.SetActive(false);
+        Gm.AttackTotalDamage = 2e9f;
+        Gm.GameOverCount = -1;
+        Assert.Equal("SSS", Gm.gameOverTotalRankText.text);
+        Assert.Equal(50009000, Data.MaxScore_Challange);
     }
 }
