@@ -43,10 +43,11 @@ public class CResultText : MonoBehaviour, IListener
 
     IEnumerator AnimCoroutine()
     {
-        resultTextObj.SetActive(true);
+        GameObject shownObj = resultTextObj;
+        shownObj.SetActive(true);
         // Real-time wait so the label hides even when time is paused.
         yield return new WaitForSecondsRealtime(1f);
-        resultTextObj.SetActive(false);
+        shownObj.SetActive(false);
     }
 
 }

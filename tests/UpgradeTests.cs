@@ -88,5 +88,15 @@ public class UpgradeTests : HostTest
         Assert.True(Shows("Failed..."));
         Assert.Equal(100, Level(AttributeType.AttackPower));
         Assert.Equal(200000 - 110100, DataManager.instance.Coin);
+
+        // A success and a fail a half second apart: each label still hides a second after it shows.
+        Do("wait 2");
+        UpgradeManager.instance.reinSuccess = true;
+        EventManager.Instance.EventPost(EVENT_TYPE.UpgradeResult, UpgradeManager.instance);
+        Do("wait 0.5");
+        UpgradeManager.instance.reinSuccess = false;
+        EventManager.Instance.EventPost(EVENT_TYPE.UpgradeResult, UpgradeManager.instance);
+        Do("wait 2");
+        Assert.False(Shows("Success!") || Shows("Failed..."));
     }
 }
