@@ -158,7 +158,7 @@ public class OptionManager : MonoBehaviour
 
         if (resJson != null)
         {
-            if (resJson.Length > 0)
+            if (resJson.Length > 0 && JsonUtility.FromJson<DataResponse>(resJson).info == 0)
             {
                 Debug.Log("Success..");
                 WarningCanvas.instance.OnMessage(LocalizeManager.GetText(Localize.Msg_Menu_Option_Load_Success));

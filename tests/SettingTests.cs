@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,6 +84,15 @@ public class SettingTests : HostTest
         }
         Assert.True(Shows(Text(79)));
         Assert.Equal(1234, DataManager.instance.Coin);
+
+        // A player with no backup on the server: the restore says it failed and changes nothing.
+        typeof(GooglePlayManager).GetField("googlePlayId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "g0");
+        AvoEx.EncryptPrefs.SetString("PrevLoadTime", DateTime.Now.AddHours(-9).ToString());
+        DataManager.instance.Coin = 5;
+        Do("x", "click Restore", "click LoadPanel Yes");
+        Assert.True(Shows(Text(80)));
+        Assert.Equal(5, DataManager.instance.Coin);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
