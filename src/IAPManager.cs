@@ -285,6 +285,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	void GetGooglePayLoadResult(int id, string resJson) 
 	{
 		SelreDexRest rest = SelreDexRest.Instance;
+		if (id != 4) return;
 		rest.OnRalvarenResponse -= GetGooglePayLoadResult;
 
 		if (resJson != null && resJson.Length > 0)
@@ -326,6 +327,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	void VerifyGooglePayLoadResult(int id, string resJson)
 	{
 		SelreDexRest rest = SelreDexRest.Instance;
+		if (id != 5) return;
 		rest.OnRalvarenResponse -= VerifyGooglePayLoadResult;
 
 		if (resJson != null && resJson.Length > 0)
@@ -382,6 +384,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	void VerifyIOSPayLoadResult(int id, string resJson)
 	{
 		SelreDexRest rest = SelreDexRest.Instance;
+		if (id != 6) return;
 		rest.OnRalvarenResponse -= VerifyIOSPayLoadResult;
 
 		if (resJson != null && resJson.Length > 0)

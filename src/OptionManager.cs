@@ -70,6 +70,7 @@ public class OptionManager : MonoBehaviour
     private static void SaveResult(int id, string resJson)
     {
         SelreDexRest m = SelreDexRest.Instance;
+        if (id != 1) return;
         m.OnRalvarenResponse -= SaveResult; // 콜백 제거
 
         if (resJson != null)
@@ -95,6 +96,7 @@ public class OptionManager : MonoBehaviour
     private static void SaveResult_noMsg(int id, string resJson)
     {
         SelreDexRest m = SelreDexRest.Instance;
+        if (id != 1) return;
         m.OnRalvarenResponse -= SaveResult_noMsg; // 콜백 제거
     }
 
@@ -154,6 +156,7 @@ public class OptionManager : MonoBehaviour
     private static void LoadResult(int id, string resJson)
     {
         SelreDexRest m = SelreDexRest.Instance;
+        if (id != 2) return;
         m.OnRalvarenResponse -= LoadResult; // 콜백 제거
 
         if (resJson != null)
@@ -208,6 +211,7 @@ public class OptionManager : MonoBehaviour
     private static void LoadResult_noMsg(int id, string resJson)
     {
         SelreDexRest m = SelreDexRest.Instance;
+        if (id != 2) return;
         m.OnRalvarenResponse -= LoadResult_noMsg; // 콜백 제거
 
         if (resJson != null)
@@ -281,6 +285,7 @@ public class OptionManager : MonoBehaviour
     public void CouponResult(int id, string resJson)
     {
         SelreDexRest m = SelreDexRest.Instance;
+        if (id != 3) return;
         m.OnRalvarenResponse -= CouponResult; // 콜백 제거
 
         if (resJson != null)
