@@ -142,6 +142,7 @@ public class DataManager : MonoBehaviour
     public Sprite[] coinSp;
 
     void Start() {
+        if (instance != this) return;
         StartCoroutine(CoinBuffCoroutine());
         // A collection is forced on each scene change so garbage from the old scene is freed right
         // away.

@@ -25,6 +25,7 @@ public class FbManager : MonoBehaviour
     }
 
     void Start() {
+        if (instance != this) return;
         InitFacebook();
     }
 

@@ -64,6 +64,7 @@ public class FrameCanvas : MonoBehaviour, IListener
 
     void Start()
     {
+        if (instance != this) return;
         Debug.Log(SystemInfo.deviceUniqueIdentifier);
 
         // Registers before posting, so this post reaches this object and applies the saved frame

@@ -23,6 +23,7 @@ public class GoogleAdsManager : MonoBehaviour
     }
     void Start()
     {
+        if (instance != this) return;
         RequestBannerView();
         ShowBannerView();
 

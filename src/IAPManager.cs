@@ -88,6 +88,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
 	void Start()
 	{
+		if (instance != this) return;
 		// 생성과 함께 초기화
 		InitializePurchasing();
 	}

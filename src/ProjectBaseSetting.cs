@@ -22,6 +22,7 @@ public class ProjectBaseSetting : MonoBehaviour
 
     private void Start()
     {
+        if (instance != this) return;
         if (AudioManager.Instance)
         {
             AudioManager.Instance.bgmAss[0].Play();
