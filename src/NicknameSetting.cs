@@ -22,7 +22,7 @@ public class NicknameSetting : MonoBehaviour
             Debug.Log("Default Nickname");
         }
 
-        Debug.Log(string.Format("Nickname : " + DataManager.PlayerName));
+        Debug.Log(string.Format("Nickname : {0}", DataManager.PlayerName));
         // The click sound plays only when an AudioManager exists, and clickAss must hold at least
         // one entry.
         if (AudioManager.Instance)
