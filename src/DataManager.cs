@@ -30,7 +30,7 @@ public class DataManager : MonoBehaviour
     public List<RankScoreData> RankScoreDataList { get { return rankScoreDataList; } }
     private void Awake() {
         if (instance) {
-            Destroy(this.gameObject);
+            DestroyImmediate(this.gameObject);
             return;
         }
         instance = this;
@@ -142,7 +142,6 @@ public class DataManager : MonoBehaviour
     public Sprite[] coinSp;
 
     void Start() {
-        if (instance != this) return;
         StartCoroutine(CoinBuffCoroutine());
         // A collection is forced on each scene change so garbage from the old scene is freed right
         // away.

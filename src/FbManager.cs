@@ -15,7 +15,7 @@ public class FbManager : MonoBehaviour
 
     void Awake() {
         if (instance) {
-            Destroy(this.gameObject);
+            DestroyImmediate(this.gameObject);
             return;
         } else {
             instance = this;
@@ -25,7 +25,6 @@ public class FbManager : MonoBehaviour
     }
 
     void Start() {
-        if (instance != this) return;
         InitFacebook();
     }
 

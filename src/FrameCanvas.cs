@@ -52,7 +52,7 @@ public class FrameCanvas : MonoBehaviour, IListener
     {
         if (instance)
         {
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
         }
         else
         {
@@ -64,7 +64,6 @@ public class FrameCanvas : MonoBehaviour, IListener
 
     void Start()
     {
-        if (instance != this) return;
         Debug.Log(SystemInfo.deviceUniqueIdentifier);
 
         // Registers before posting, so this post reaches this object and applies the saved frame

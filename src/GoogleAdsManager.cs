@@ -14,7 +14,7 @@ public class GoogleAdsManager : MonoBehaviour
     private InterstitialAd interstitialAd;
     private void Awake(){
         if(instance){
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
         }else{
             instance=this;
             DontDestroyOnLoad(gameObject);
@@ -23,7 +23,6 @@ public class GoogleAdsManager : MonoBehaviour
     }
     void Start()
     {
-        if (instance != this) return;
         RequestBannerView();
         ShowBannerView();
 

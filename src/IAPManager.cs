@@ -88,7 +88,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
 	void Start()
 	{
-		if (instance != this) return;
 		// 생성과 함께 초기화
 		InitializePurchasing();
 	}
@@ -131,7 +130,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	{
 		if (instance)
 		{
-			Destroy(gameObject);
+			DestroyImmediate(gameObject);
 			return;
 		}
 

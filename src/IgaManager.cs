@@ -18,7 +18,7 @@ public class IGAManager : MonoBehaviour
     {
 		if (instance)
 		{
-			Destroy(gameObject);
+			DestroyImmediate(gameObject);
 			return;
 		}
 
@@ -30,7 +30,6 @@ public class IGAManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (instance != this) return;
         string userId = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier.Replace("-", string.Empty));
         Debug.Log(userId);
         IgaworksUnityPluginAOS.Common.setUserId(userId);

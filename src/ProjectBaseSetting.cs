@@ -11,7 +11,7 @@ public class ProjectBaseSetting : MonoBehaviour
     {
         if (instance)
         {
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
         }
         else
         {
@@ -22,7 +22,6 @@ public class ProjectBaseSetting : MonoBehaviour
 
     private void Start()
     {
-        if (instance != this) return;
         if (AudioManager.Instance)
         {
             AudioManager.Instance.bgmAss[0].Play();
