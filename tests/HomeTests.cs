@@ -4,7 +4,7 @@ using AvoEx;
 using UnityEngine;
 using Xunit;
 
-// Issue 3, jobs 2, 5 and 6: Home's keys and quit question, the hot-time reward, sharing.
+// Home's keys and quit question, the hot-time reward, sharing.
 public class HomeTests : HostTest
 {
     [Theory]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3, jobs 7 to 10: the mode menu, the review prompt, the back key, the case frame.
+// The mode menu, the review prompt, the back key, the case frame.
 public class MenuTests : HostTest
 {
     void OnMenu() { StartedPastNickname(); Do("o", "wait 0.5"); }

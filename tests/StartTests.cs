@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 3, jobs 1, 3 and 4: the start through Logo, the version check, first start, GDPR popup.
+// The start through Logo, the version check, first start, GDPR popup.
 public class StartTests : HostTest
 {
     static readonly string[] Managers = { "EventManager", "DataManager", "LocalizeManager", "AudioManager", "WarningCanvas",
