@@ -520,13 +520,13 @@ public class GameManager : MonoBehaviour
     }
     public void OnOpeningPanel()
     {
-        int tempbossinedx;
+        int bossIndex;
 
-        tempbossinedx = TempDatas.BossIndex;
+        bossIndex = TempDatas.BossIndex;
 
         OpeningPanel.SetActive(true);
         // Capped to the 11 opening panels, indices 0 to 10.
-        AttackerOpeningPanel[Mathf.Clamp(tempbossinedx, 0, 10)].SetActive(true);
+        AttackerOpeningPanel[Mathf.Clamp(bossIndex, 0, 10)].SetActive(true);
         roundText.text = LocalizeManager.GetText(5) + (knockDownCount + 1).ToString();
         AudioManager.Instance.fightAs.Play();
     }
@@ -545,7 +545,7 @@ public class GameManager : MonoBehaviour
         // gets a Beaten block, so each row has exactly one lane that does not hurt the player,
         // except during fever.
         float ran = Random.Range(0f, 100f);
-        bool isEquals = false;
+        bool openLanePlaced = false;
 
         for (int i = 0; i < blockQueues.Length; i++)
         {
@@ -555,7 +555,7 @@ public class GameManager : MonoBehaviour
                 MakeBlock(i, BlockType.Attack);
             }
                
-            else if (!isEquals && ran < (percentage * (i + 1)))
+            else if (!openLanePlaced && ran < (percentage * (i + 1)))
             {
                 if (sandBackMode)
                 {
@@ -574,7 +574,7 @@ public class GameManager : MonoBehaviour
                         MakeBlock(i, BlockType.Attack);
                     }
                 }             
-                isEquals = true;
+                openLanePlaced = true;
             }
             else
             {
@@ -618,7 +618,7 @@ public class GameManager : MonoBehaviour
         if (gameoverPanel.activeInHierarchy || gameoverScorePanelObj.activeInHierarchy)
             return;
 
-        Block blockTmp = null;
+        Block tappedBlock = null;
 
         // Every lane gives up its front block on each tap, so all queues stay the same length, one
         // row per tap. Only the tapped lane's block decides the outcome.
@@ -628,8 +628,8 @@ public class GameManager : MonoBehaviour
             {
                 // Dequeue throws if a lane is empty. The lanes are filled with blockLength rows in
                 // GameStart and refilled by MakeLine after each tap.
-                blockTmp = blockQueues[i].Dequeue();
-                blockTmp.Pass();
+                tappedBlock = blockQueues[i].Dequeue();
+                tappedBlock.Pass();
             }
             else
             {
@@ -640,7 +640,7 @@ public class GameManager : MonoBehaviour
         playerSr.flipX = (index == 0);
         Attacker.instance.sr.flipX = (index == 0);
 
-        switch (blockTmp.Type)
+        switch (tappedBlock.Type)
         {
             case BlockType.Beaten:
                 beatenCount++;
@@ -748,7 +748,7 @@ public class GameManager : MonoBehaviour
                     comboFillImage.fillAmount = (float)comboCount / (float)maxComboCount;
                     if (comboFillImage.fillAmount >= 1)
                     {
-                        StartCoroutine(ComboDelay());
+                        StartCoroutine(FeverTimeCoroutine());
                     }
                 }                
             }
@@ -1225,7 +1225,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    IEnumerator ComboDelay()
+    IEnumerator FeverTimeCoroutine()
     {       
         feverPanelObj.SetActive(true);
         isFiverTime = true;
@@ -1317,8 +1317,7 @@ public class GameManager : MonoBehaviour
 
             if (isFiverTime)
             {
-                int rn = UnityEngine.Random.Range(1, 3);
-                if((rn)==1)
+                if (UnityEngine.Random.Range(1, 3) == 1)
                 {
                     cameraAni.Play("Camera_UpBeaten");
                 }
@@ -1376,15 +1375,15 @@ public class GameManager : MonoBehaviour
     /// <param name="isLeft"></param>
     public void MakeMissCanvas(bool isLeft)
     {
-        GameObject hitCanvas = ObjectPoolManager.Instance.missCanvasPool.PopObject();
+        GameObject missCanvas = ObjectPoolManager.Instance.missCanvasPool.PopObject();
 
         if (isLeft)
         {
-            hitCanvas.transform.position = leftHitPosObj.transform.position + (Vector3)Random.insideUnitCircle * 0.1f;
+            missCanvas.transform.position = leftHitPosObj.transform.position + (Vector3)Random.insideUnitCircle * 0.1f;
         }
         else
         {
-            hitCanvas.transform.position = rightHisPosObj.transform.position + (Vector3)Random.insideUnitCircle * 0.1f;
+            missCanvas.transform.position = rightHisPosObj.transform.position + (Vector3)Random.insideUnitCircle * 0.1f;
         }
     }
     IEnumerator BalanceCoroutine()
@@ -1486,7 +1485,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
         
-        Attacker.instance.sr.sprite = paseList[paseIndex][0];
+        Attacker.instance.sr.sprite = paseList[paseIndex][(int)SpriteType.Idle];
     }
 
     IEnumerator MakeCoinCoroutine(int totalCoin)
