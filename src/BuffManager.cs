@@ -49,11 +49,11 @@ public class BuffManager : MonoBehaviour
         if (isAllZero)
         {
             // Slot 5 is the X1.5 buff, shown only when no higher multiplier is active.
-            if (DataManager.instance.GetCoinBuffTime(5) > 0)
+            if (DataManager.instance.GetCoinBuffTime((int)CoinBuffType.Admob) > 0)
             {
                 GameObject tgObj = Instantiate(coinBuffIconObj, rtf);
                 tgObj.GetComponentInChildren<CoinBuffIcon>().xText.text = "X1.5";
-                tgObj.GetComponentInChildren<CoinBuffIcon>().index = 5;
+                tgObj.GetComponentInChildren<CoinBuffIcon>().index = (int)CoinBuffType.Admob;
                 tgObj.GetComponentInChildren<CoinBuffIcon>().image.sprite = coinbuffSprites[0];
             }
         }

@@ -29,10 +29,10 @@ public class CaseBtn : MonoBehaviour, IListener
         // State 0 is not bought, 1 is owned; other values leave the button unchanged.
         switch (DataManager.instance.GetCaseState(index))
         {
-            case 0:
+            case (int)CaseState.Cannot:
                 OffState();
                 break;
-            case 1:
+            case (int)CaseState.Buyed:
                 HasState();
                 break;
             default:
@@ -75,7 +75,7 @@ public class CaseBtn : MonoBehaviour, IListener
     {
         switch (DataManager.instance.GetCaseState(index))
         {
-            case 0:
+            case (int)CaseState.Cannot:
                 // Price is charged only when diamonds cover it; on failure nothing changes but a
                 // warning and sound.
                 if(DataManager.instance.Dia >= DataManager.instance.PriceDic[AttributeType.Case.ToString()][index])

@@ -129,7 +129,7 @@ public class StoreManager : MonoBehaviour
                 titleText.text = LocalizeManager.GetText(icons[curIndex_reverse].caseNameLocalizeIndex);
                 detailText.text = string.Empty;
 
-                if (DataManager.instance.GetCaseState(icons[curIndex_reverse].typeIndex).Equals(0))
+                if (DataManager.instance.GetCaseState(icons[curIndex_reverse].typeIndex).Equals((int)CaseState.Cannot))
                 {
                     priceText.text = IAPManager.GetLocalPriceString(IAPManager.instance.productIds[icons[curIndex_reverse].productIndex]);
                     infoText.text = LocalizeManager.GetText(Localize.Store_Case_Check);
@@ -163,7 +163,7 @@ public class StoreManager : MonoBehaviour
         {
             if (icons[curIndex_reverse].type.Equals(StoreIcon.ProductType.Case))
             {
-                if (DataManager.instance.GetCaseState(icons[curIndex_reverse].typeIndex).Equals(1))
+                if (DataManager.instance.GetCaseState(icons[curIndex_reverse].typeIndex).Equals((int)CaseState.Buyed))
                 {
                     if (AudioManager.Instance) AudioManager.Instance.clickAss[0].Play();
 
