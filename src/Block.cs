@@ -143,26 +143,26 @@ public class Block : PoolableObject, IListener
 
     IEnumerator DisappearCoroutine()
     {
-        Color tC = sr.color;
-        Color tC2 = blkSr.color;
+        Color srColor = sr.color;
+        Color blkColor = blkSr.color;
         // Fades over about 50 frames at 0.02 alpha per frame.
         for (float t = 1; t >= 0; t -= 0.02f)
         {
-            tC.a = t;
-            tC2.a = t;
-            sr.color = tC;
-            blkSr.color = tC2;
+            srColor.a = t;
+            blkColor.a = t;
+            sr.color = srColor;
+            blkSr.color = blkColor;
             yield return null;
         }
     }
     void AppearBlk()
     {
-        Color tC = sr.color;
-        Color tC2 = blkSr.color;
+        Color srColor = sr.color;
+        Color blkColor = blkSr.color;
 
-        tC.a = tC2.a = 1f;
+        srColor.a = blkColor.a = 1f;
 
-        sr.color = tC;
-        blkSr.color = tC2;
+        sr.color = srColor;
+        blkSr.color = blkColor;
     }
 }

@@ -8,7 +8,7 @@ public class CoinObj : PoolableObject
     Rigidbody2D rb2d;
     SpriteRenderer sr;
 
-    bool isFirst;
+    bool hasBeenEnabled;
 
     void Awake()
     {
@@ -20,9 +20,9 @@ public class CoinObj : PoolableObject
     {
         // The very first enable happens when the pool creates it, so no jump or timer is started
         // then.
-        if (!isFirst)
+        if (!hasBeenEnabled)
         {
-            isFirst = true;
+            hasBeenEnabled = true;
             return;
         }
         rb2d.AddForce(Vector3.up * Random.Range(100f, 200f) + Vector3.right * Random.Range(-200f, 200f));

@@ -29,14 +29,14 @@ public class DailyReward : MonoBehaviour
         // nothing.
         if(DateTime.Now.Hour >= 13 && DateTime.Now.Hour < 15)
         {
-            if(IsHotTime(0)) {
+            if(IsFirstInHotTime(0)) {
                 PushReward(0);
             }                
         }
 
         else if (DateTime.Now.Hour >= 19 && DateTime.Now.Hour < 21)
         {
-            if (IsHotTime(1))
+            if (IsFirstInHotTime(1))
             {
                 PushReward(1);
             }
@@ -44,7 +44,7 @@ public class DailyReward : MonoBehaviour
 
         else if(DateTime.Now.Hour >= 6 && DateTime.Now.Hour < 9)
         {
-            if (IsHotTime(2))
+            if (IsFirstInHotTime(2))
             {
                 PushReward(2);
             }
@@ -73,9 +73,9 @@ public class DailyReward : MonoBehaviour
         return !EncryptPrefs.GetString("DailyReward", string.Empty).Equals(DateTime.Now.Date.ToString());
     }
 
-    private bool IsHotTime(int index)
+    private bool IsFirstInHotTime(int index)
     {
         // Dates are compared as text, so stored and current strings must share one format.
-        return !DataManager.instance.GetHotTimeData(index).Equals(DateTime.Now.Date.ToString()); ;
+        return !DataManager.instance.GetHotTimeData(index).Equals(DateTime.Now.Date.ToString());
     }
 }

@@ -324,23 +324,23 @@ public class DataManager : MonoBehaviour
     IEnumerator CoinBuffCoroutine() {
         while (true) {
             int i;
-            bool isCheck = true;
+            bool noPaidBuffRunning = true;
             // Buff types are scanned from D down to A, so only the highest active buff loses a
             // second per tick; lower buffs wait until every higher one has run out.
             for (i = (int)CoinBuffType.D; i >= (int)CoinBuffType.A; i--) {
                 int time = GetCoinBuffTime(i);
                 if (time > 0) {
                     SetCoinBuffTime(i, time - 1);
-                    isCheck = false;
+                    noPaidBuffRunning = false;
                     break;
                 }
             }
             // The ad buff counts down only while none of the A to D buffs is running, so it is
             // held while a paid buff is in effect.
-            if (isCheck) {
-                int temp = GetCoinBuffTime((int)CoinBuffType.Admob);
-                if (temp > 0)
-                    SetCoinBuffTime((int)CoinBuffType.Admob, temp - 1);
+            if (noPaidBuffRunning) {
+                int adBuffTime = GetCoinBuffTime((int)CoinBuffType.Admob);
+                if (adBuffTime > 0)
+                    SetCoinBuffTime((int)CoinBuffType.Admob, adBuffTime - 1);
             }
 
             if (AdsBuffCoolText.Cool > 0)
@@ -439,7 +439,7 @@ public class DataManager : MonoBehaviour
     public List<int> GetCoinBuffTimeList() {
         List<int> list = new List<int>();
 
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < coinBuffNum; i++) {
             list.Add(GetCoinBuffTime(i));
         }
 

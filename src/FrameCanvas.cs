@@ -91,10 +91,9 @@ public class FrameCanvas : MonoBehaviour, IListener
         {
             goMenuselectPanelObj.SetActive(false);
         };
-        SceneManager.activeSceneChanged += (arg0, arg1) =>
+        SceneManager.activeSceneChanged += (previousScene, activeScene) =>
         {
-            // arg1 is the scene that just became active.
-            CheckReview(arg1.name);
+            CheckReview(activeScene.name);
         };
         // The share button stays visible only until the share reward has been claimed once.
         shareSnsBtnObj.SetActive(NeedSharedSns);

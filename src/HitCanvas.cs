@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class HitCanvas : PoolableObject
 {
-    bool isFirst;
+    bool hasBeenEnabled;
     public Text text;
     private void Awake()
     {
@@ -16,9 +16,9 @@ public class HitCanvas : PoolableObject
     {
         // Skips the first OnEnable, which happens on creation and not when the object is taken
         // from the pool.
-        if (!isFirst)
+        if (!hasBeenEnabled)
         {
-            isFirst = true;
+            hasBeenEnabled = true;
             return;
         }
         Invoke("Push", 2f);

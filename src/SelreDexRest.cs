@@ -23,11 +23,11 @@ public class SelreDexRest : MonoBehaviour
     {
         get
         {
-            bool flag = false;
+            bool foundOrCreated = false;
             if (_instance == null)
             {
                 _instance = FindObjectOfType(typeof(SelreDexRest)) as SelreDexRest;
-                flag = true;
+                foundOrCreated = true;
             }
 
             if (_instance == null)
@@ -39,10 +39,10 @@ public class SelreDexRest : MonoBehaviour
                 // one.
                 DontDestroyOnLoad(container);
                 _instance = container.AddComponent(typeof(SelreDexRest)) as SelreDexRest;
-                flag = true;
+                foundOrCreated = true;
             }
 
-            if (flag)
+            if (foundOrCreated)
             {
                 // Runs only when the instance is found or created. The callback accepts a server
                 // certificate only when there are no SSL policy errors.
