@@ -54,6 +54,6 @@ public class AudioManager : MonoBehaviour
     private void Start()
     {
         // Kept across scene loads so sounds continue between scenes.
-        DontDestroyOnLoad(gameObject.transform.gameObject);
+        DontDestroyOnLoad(gameObject);
     }
 }

@@ -47,8 +47,7 @@ public class GoogleAdsManager : MonoBehaviour
         {
             if(needAdd)
             {
-                float value = 0.95f;
-                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, value));
+                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, 0.95f));
             }
             else
             {
@@ -59,13 +58,11 @@ public class GoogleAdsManager : MonoBehaviour
         {
             if(needAdd)
             {
-                float value = 0.87f;
-                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, value));
+                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, 0.87f));
             }
             else
             {
-                float value = 0.91f;
-                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, value));
+                Camera.main.rect = new Rect(Vector2.zero, new Vector2(1, 0.91f));
             }
         }
     }

@@ -112,8 +112,7 @@ public class HellGateManager : MonoBehaviour, IListener
         // Resetting the id before unsubscribing means a repeated reply also fails the id check.
         _requestId = -1;
 
-        SelreDexRest selreDexRest = SelreDexRest.Instance;
-        selreDexRest.OnRalvarenResponse -= onResult;
+        SelreDexRest.Instance.OnRalvarenResponse -= onResult;
 
         if (resJson == null || resJson.Length <= 0)
         {
@@ -142,7 +141,7 @@ public class HellGateManager : MonoBehaviour, IListener
 
             // The squared difference is under 2 only when the scaled values differ by 0 or 1, so
             // small drift that crosses one unit boundary still passes.
-            if(Mathf.Pow((float)(deviceCurrentTime - response.currentTime), 2) < 2)
+            if(Mathf.Pow(deviceCurrentTime - response.currentTime, 2) < 2)
             {
                 Debug.Log("시간같음");
                 isReady = true;

@@ -213,8 +213,7 @@ public class NativeAdsScene : MonoBehaviour {
     void callback_android_data(String json) {
 		// JsonUtility cannot read a bare JSON array, so the payload comes wrapped in an object
 		// with an "objects" field.
-		MVCampaignArrayWrapper listWrapperCopy =  JsonUtility.FromJson<MVCampaignArrayWrapper>(json);
-		MVCampaign[] campaigns = listWrapperCopy.objects;
+		MVCampaign[] campaigns = JsonUtility.FromJson<MVCampaignArrayWrapper>(json).objects;
 		// An empty list keeps the previous campaign and UI as they were.
 		if (campaigns.Length > 0) {
 			MVCampaign campaign = campaigns [0];

@@ -15,7 +15,7 @@ public class NicknameSetting : MonoBehaviour
     {
         // Empty input falls back to the name "Player".
         if (!nicknameText.text.Equals(string.Empty))
-            DataManager.PlayerName = nicknameText.text.ToString();
+            DataManager.PlayerName = nicknameText.text;
         else
         {
             DataManager.PlayerName = "Player";

@@ -189,8 +189,7 @@ public class OfferWallAdsScene : MonoBehaviour
 	void callback_android_reward_data(string json) {
 		// Wrapped because JsonUtility cannot read a bare array. A null list is logged as no new
 		// reward, and an empty one logs a count of 0.
-		MVRewardClassArrayWrapper listWrapperCopy =  JsonUtility.FromJson<MVRewardClassArrayWrapper>(json);
-		MVRewardClass[] rewardDatas = listWrapperCopy.objects;
+		MVRewardClass[] rewardDatas = JsonUtility.FromJson<MVRewardClassArrayWrapper>(json).objects;
 		if (rewardDatas != null) {
             Log("OfferWallAdCreditsEarned  num of reward :" + rewardDatas.Length);
 		}

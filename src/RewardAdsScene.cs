@@ -89,13 +89,7 @@ public class RewardAdsScene : MonoBehaviour
 	{
 
 			// 安卓初始化
-		string mvSDKAppID = null;
-		string mvSDKApiKey = null;
-		string mvSDKApplicationId = null;
-		mvSDKAppID = MVSDKAppIDForAndroid;
-		mvSDKApiKey = MVSDKApiKeyForAndroid;
-		mvSDKApplicationId = MVSDKApplicationIdForAndroid;
-		MVUnity.InitMVSDKInUnity(mvSDKAppID, mvSDKApiKey,mvSDKApplicationId);
+		MVUnity.InitMVSDKInUnity(MVSDKAppIDForAndroid, MVSDKApiKeyForAndroid, MVSDKApplicationIdForAndroid);
 
 
 	}
